@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using EnvDTE80;
+using EnvDTE;
+using Microsoft.VisualStudio.TemplateWizard;
+using Microsoft.VisualStudio.Shell;
+using VSLangProj;
+
+namespace FiveMResourceCreatorWizard
+{
+    /// <summary>
+    /// Template wizard that turns the single generated project into client, server and shared
+    /// projects and wires the shared one to both.
+    /// </summary>
+    public class WizardImplementation : IWizard
+    {
+        private UserInputForm inputForm;
+        private int projectCounter = 0;
+
+        private string templateFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+        
+        private DTE2 dte;
+        private Solution2 soln;
+
+        public void BeforeOpeningFile(ProjectItem projectItem)
+        {
+            
+        }
+
+        public void ProjectFinishedGenerating(EnvDTE.Project project)
+        {
+            if (dte == null)
+            {
+                dte = (DTE2)project.DTE;
+            }
+            if (soln == null)
+            {
+                soln = (Solution2)dte.Solution;
+            }
+            // Only the first generated project is reworked; projects added from templates below
+            // raise this callback again and are skipped by the counter.
+            if (projectCounter == 0)
+            {
+                string n = project.Name;
+                string f = project.FullName;
+                // Renaming first means the project the solution reloads below already carries the
+                // ".Client" name.
+                project.Name += ".Client";
+
+                // The project is removed before its folder is moved, because its folder cannot be
+                // moved while the solution still holds it open.
+                soln.Remove(project);
+                Directory.Move(Directory.GetParent(f).FullName, Directory.GetParent(f).FullName + ".Client");
+                // Re-adds the moved project by its new path. For n = "Foo": <solution
+                // dir>\Foo.Client\Foo.Client.csproj.
+                soln.AddFromFile(Directory.GetParent(soln.FullName).FullName + "\\" + n + ".Client\\" + n + ".Client.csproj", false);
+                // The server template takes its path through the "|$serverpath$=" suffix, so a
+                // server path containing "|" or "=" alters that argument.
+                soln.AddFromTemplate(templateFolder + "\\ProjectTemplates\\FiveMProject.Server\\ServerTemplate.vstemplate|$serverpath$=" + UserInputForm.serverPath, Directory.GetParent(soln.FullName).FullName + "\\" + n + ".Server", n + ".Server", false);
+                soln.AddFromTemplate(templateFolder + "\\ProjectTemplates\\FiveMProject.Shared\\SharedTemplate.vstemplate", Directory.GetParent(soln.FullName).FullName + "\\" + n + ".Shared", n + ".Shared", false);
+
+                Project client = null, server = null;
+                VSProject shared = null;
+
+                // Looked up by name, so a missing project leaves its variable null and the
+                // reference calls below throw.
+                foreach (Project p in soln.Projects)
+                {
+                    if (p.Name.Equals(n + ".Client"))
+                    {
+                        client = p;
+                        continue;
+                    }
+                    else if (p.Name.Equals(n + ".Server"))
+                    {
+                        server = p;
+                        continue;
+                    }
+                    else if (p.Name.Equals(n + ".Shared"))
+                    {
+                        shared = (VSProject)p.Object;
+                        continue;
+                    }
+                }
+
+                shared.References.AddProject(client);
+                shared.References.AddProject(server);
+
+                // The manifest sits one folder above the solution folder.
+                string fxmanifest = Directory.GetParent(soln.FullName).Parent.FullName + "\\__resource.lua";
+
+                string[] linesToAppend = { 
+                    "client_script {",
+                    "    \"" +n + ".Client.net.dll\",",
+                    "    \"" + n + ".Shared.net.dll\"", 
+                    "}",
+                    "server_script {",
+                    "    \"" + n + ".Server.net.dll\",",
+                    "    \"" + n + ".Shared.net.dll\"",
+                    "}"
+                };
+
+                // Appends rather than overwrites, so running this twice against the same folder
+                // repeats both blocks.
+                File.AppendAllLines(fxmanifest, linesToAppend);
+
+                dte.ItemOperations.AddExistingItem(fxmanifest);
+                if (dte.ActiveDocument != null)
+                {
+                    dte.ActiveDocument.Close(EnvDTE.vsSaveChanges.vsSaveChangesPrompt);
+                }
+                dte.ItemOperations.OpenFile(Directory.GetParent(client.FullName).FullName + "\\ClientScript.cs");
+            }
+            projectCounter++;
+        }
+
+        public void ProjectItemFinishedGenerating(ProjectItem projectItem)
+        {
+
+        }
+
+        public void RunFinished()
+        {
+            
+        }
+
+        /// <summary>
+        /// Shows the path form before generation; its static paths feed the replacements.
+        /// </summary>
+        public void RunStarted(object automationObject, Dictionary<string, string> replacementsDictionary, WizardRunKind runKind, object[] customParams)
+        {
+            // WizardCancelledException from the form's Cancel button is also caught here, so
+            // generation carries on after a message box.
+            try
+            {
+                inputForm = new UserInputForm();
+                inputForm.ShowDialog();
+                // Add throws if the key already exists in the dictionary.
+                replacementsDictionary.Add("$clientpath$", UserInputForm.clientPath);
+                replacementsDictionary.Add("$serverpath$", UserInputForm.serverPath);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.ToString());
+            }
+        }
+
+        public bool ShouldAddProjectItem(string filePath)
+        {
+            return true;
+        }
+    }
+}
