@@ -1,0 +1,12 @@
+using CitizenFX.Core;
+
+namespace $safeprojectname$
+{
+    public class ClientScript : BaseScript
+    {
+        public ClientScript()
+        {
+
+        }
+    }
+}
