@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.VisualStudio.PlatformUI;
-using Microsoft.VisualStudio.TemplateWizard;
 
 namespace FiveMResourceCreatorWizard
 {
@@ -77,7 +76,7 @@ namespace FiveMResourceCreatorWizard
             cancelButton.Click += cancelButton_Click;
 
             Controls.Add(cancelButton);
-            // Escape fires the Cancel button, which throws to abort the wizard.
+            // Escape fires the Cancel button, which closes the form to abort the wizard.
             this.CancelButton = cancelButton;
 
             okButton = new Button();
@@ -124,16 +123,16 @@ namespace FiveMResourceCreatorWizard
         {
             clientPath = clientPathEntry.Text;
             serverPath = serverPathEntry.Text;
-            this.Close();
+            this.DialogResult = DialogResult.OK;
         }
 
         /// <summary>
-        /// Cancellation goes through an exception, which the template wizard treats as the user
-        /// abandoning the project.
+        /// Cancellation closes the form without OK, which the wizard turns into the exception that
+        /// the template wizard treats as the user abandoning the project.
         /// </summary>
         private void cancelButton_Click(object sender, EventArgs e)
         {
-            throw new WizardCancelledException();
+            this.DialogResult = DialogResult.Cancel;
         }
 
         /// <summary>

@@ -132,17 +132,20 @@ namespace FiveMResourceCreatorWizard
         /// </summary>
         public void RunStarted(object automationObject, Dictionary<string, string> replacementsDictionary, WizardRunKind runKind, object[] customParams)
         {
-            // WizardCancelledException from the form's Cancel button is also caught here, so
-            // generation carries on after a message box.
+            // Closing the form without OK abandons the wizard: WizardCancelledException passes on to
+            // Visual Studio, while other errors show a message box and generation carries on.
             try
             {
                 inputForm = new UserInputForm();
-                inputForm.ShowDialog();
+                if (inputForm.ShowDialog() != DialogResult.OK)
+                {
+                    throw new WizardCancelledException();
+                }
                 // Add throws if the key already exists in the dictionary.
                 replacementsDictionary.Add("$clientpath$", UserInputForm.clientPath);
                 replacementsDictionary.Add("$serverpath$", UserInputForm.serverPath);
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is WizardCancelledException))
             {
                 MessageBox.Show(ex.ToString());
             }

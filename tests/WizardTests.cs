@@ -72,5 +72,15 @@ namespace FiveMResourceCreatorWizard.Tests
             Assert.Single(vs.OpenedFiles);
             Directory.Delete(folder, true);
         }
+
+        [Fact]
+        public void CancelAbandonsTheWizard()
+        {
+            Dictionary<string, string> replacements = new Dictionary<string, string>();
+            Answer("Cancel");
+
+            Assert.Throws<WizardCancelledException>(() => new WizardImplementation().RunStarted(null, replacements, WizardRunKind.AsNewProject, new object[0]));
+            Assert.Empty(replacements);
+        }
     }
 }
