@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.VisualStudio.PlatformUI;
+using Microsoft.VisualStudio.TemplateWizard;
 
 namespace FiveMResourceCreatorWizard
 {
