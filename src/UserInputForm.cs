@@ -106,6 +106,7 @@ namespace FiveMResourceCreatorWizard
             {
                 clientPathEntry.Text = clientFileDialog.FileName;
             }
+            clientFileDialog.Dispose();
         }
 
         private void serverBrowse_Click(object sender, EventArgs e)
@@ -115,6 +116,7 @@ namespace FiveMResourceCreatorWizard
             {
                 serverPathEntry.Text = serverFileDialog.FileName;
             }
+            serverFileDialog.Dispose();
         }
 
         /// <summary>
@@ -138,7 +140,7 @@ namespace FiveMResourceCreatorWizard
 
         /// <summary>
         /// Draws onto a fresh Graphics outside the paint handler's own, creating and disposing
-        /// font, brush and graphics on each call.
+        /// font, brush, format and graphics on each call.
         /// </summary>
         private void DrawString(string drawString, float x, float y)
         {
@@ -150,6 +152,7 @@ namespace FiveMResourceCreatorWizard
             formGraphics.DrawString(drawString, confirmFont, confirmBrush, x, y, drawFormat);
             confirmFont.Dispose();
             confirmBrush.Dispose();
+            drawFormat.Dispose();
             formGraphics.Dispose();
         }
 

@@ -149,6 +149,10 @@ namespace FiveMResourceCreatorWizard
             {
                 MessageBox.Show(ex.ToString());
             }
+            finally
+            {
+                inputForm?.Dispose();
+            }
         }
 
         public bool ShouldAddProjectItem(string filePath)
