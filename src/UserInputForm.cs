@@ -144,14 +144,13 @@ namespace FiveMResourceCreatorWizard
         /// </summary>
         private void DrawString(string drawString, float x, float y)
         {
-            Graphics formGraphics;
-            formGraphics = this.CreateGraphics();
-            System.Drawing.Font confirmFont = new Font("Segoe UI", 8);
-            SolidBrush confirmBrush = new SolidBrush(VSColorTheme.GetThemedColor(EnvironmentColors.ToolWindowTextColorKey));
-            System.Drawing.StringFormat drawFormat = new System.Drawing.StringFormat();
-            formGraphics.DrawString(drawString, confirmFont, confirmBrush, x, y, drawFormat);
-            confirmFont.Dispose();
-            confirmBrush.Dispose();
+            Graphics formGraphics = this.CreateGraphics();
+            Font drawFont = new Font("Segoe UI", 8);
+            SolidBrush drawBrush = new SolidBrush(VSColorTheme.GetThemedColor(EnvironmentColors.ToolWindowTextColorKey));
+            StringFormat drawFormat = new StringFormat();
+            formGraphics.DrawString(drawString, drawFont, drawBrush, x, y, drawFormat);
+            drawFont.Dispose();
+            drawBrush.Dispose();
             drawFormat.Dispose();
             formGraphics.Dispose();
         }
