@@ -85,7 +85,7 @@ namespace FiveMResourceCreatorWizard
             okButton.Size = new Size(100, 35);
             okButton.Text = "OK";
             okButton.Font = new Font("Segoe UI", 7.8f);
-            okButton.Click += new EventHandler(confirmButton_Click);
+            okButton.Click += okButton_Click;
             Controls.Add(okButton);
         }
 
@@ -122,7 +122,7 @@ namespace FiveMResourceCreatorWizard
         /// <summary>
         /// Copies whatever text is in the boxes, unchecked, so an empty box yields an empty path.
         /// </summary>
-        private void confirmButton_Click(object sender, EventArgs e)
+        private void okButton_Click(object sender, EventArgs e)
         {
             clientPath = clientPathEntry.Text;
             serverPath = serverPathEntry.Text;
