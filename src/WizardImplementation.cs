@@ -44,8 +44,8 @@ namespace FiveMResourceCreatorWizard
             // raise this callback again and are skipped by the counter.
             if (projectCounter == 0)
             {
-                string n = project.Name;
-                string f = project.FullName;
+                string name = project.Name;
+                string fullName = project.FullName;
                 // Renaming first means the project the solution reloads below already carries the
                 // ".Client" name.
                 project.Name += ".Client";
@@ -53,14 +53,14 @@ namespace FiveMResourceCreatorWizard
                 // The project is removed before its folder is moved, because its folder cannot be
                 // moved while the solution still holds it open.
                 soln.Remove(project);
-                Directory.Move(Directory.GetParent(f).FullName, Directory.GetParent(f).FullName + ".Client");
-                // Re-adds the moved project by its new path. For n = "Foo": <solution
+                Directory.Move(Directory.GetParent(fullName).FullName, Directory.GetParent(fullName).FullName + ".Client");
+                // Re-adds the moved project by its new path. For name = "Foo": <solution
                 // dir>\Foo.Client\Foo.Client.csproj.
-                soln.AddFromFile(Directory.GetParent(soln.FullName).FullName + "\\" + n + ".Client\\" + n + ".Client.csproj", false);
+                soln.AddFromFile(Directory.GetParent(soln.FullName).FullName + "\\" + name + ".Client\\" + name + ".Client.csproj", false);
                 // The server template takes its path through the "|$serverpath$=" suffix, so a
                 // server path containing "|" or "=" alters that argument.
-                soln.AddFromTemplate(templateFolder + "\\ProjectTemplates\\FiveMProject.Server\\ServerTemplate.vstemplate|$serverpath$=" + UserInputForm.serverPath, Directory.GetParent(soln.FullName).FullName + "\\" + n + ".Server", n + ".Server", false);
-                soln.AddFromTemplate(templateFolder + "\\ProjectTemplates\\FiveMProject.Shared\\SharedTemplate.vstemplate", Directory.GetParent(soln.FullName).FullName + "\\" + n + ".Shared", n + ".Shared", false);
+                soln.AddFromTemplate(templateFolder + "\\ProjectTemplates\\FiveMProject.Server\\ServerTemplate.vstemplate|$serverpath$=" + UserInputForm.serverPath, Directory.GetParent(soln.FullName).FullName + "\\" + name + ".Server", name + ".Server", false);
+                soln.AddFromTemplate(templateFolder + "\\ProjectTemplates\\FiveMProject.Shared\\SharedTemplate.vstemplate", Directory.GetParent(soln.FullName).FullName + "\\" + name + ".Shared", name + ".Shared", false);
 
                 Project client = null, server = null;
                 VSProject shared = null;
@@ -69,17 +69,17 @@ namespace FiveMResourceCreatorWizard
                 // reference calls below throw.
                 foreach (Project p in soln.Projects)
                 {
-                    if (p.Name.Equals(n + ".Client"))
+                    if (p.Name.Equals(name + ".Client"))
                     {
                         client = p;
                         continue;
                     }
-                    else if (p.Name.Equals(n + ".Server"))
+                    else if (p.Name.Equals(name + ".Server"))
                     {
                         server = p;
                         continue;
                     }
-                    else if (p.Name.Equals(n + ".Shared"))
+                    else if (p.Name.Equals(name + ".Shared"))
                     {
                         shared = (VSProject)p.Object;
                         continue;
@@ -94,12 +94,12 @@ namespace FiveMResourceCreatorWizard
 
                 string[] linesToAppend = { 
                     "client_script {",
-                    "    \"" +n + ".Client.net.dll\",",
-                    "    \"" + n + ".Shared.net.dll\"", 
+                    "    \"" +name + ".Client.net.dll\",",
+                    "    \"" + name + ".Shared.net.dll\"", 
                     "}",
                     "server_script {",
-                    "    \"" + n + ".Server.net.dll\",",
-                    "    \"" + n + ".Shared.net.dll\"",
+                    "    \"" + name + ".Server.net.dll\",",
+                    "    \"" + name + ".Shared.net.dll\"",
                     "}"
                 };
 
